@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine's state is global, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game as the start does, clean: its own persistentDataPath folder, no
+/// object left from the test before, the game's static counters set back. Standard output is
+/// kept in Printed.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    readonly TextWriter console = Console.Out;
+    readonly StringWriter output = new StringWriter();
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "ride-tests", Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
+        Console.SetOut(output);
+        foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects())
+            UnityEngine.Object.Destroy(root);
+        Time.timeScale = 1f;
+        MyGameManager.flipCounter = MyGameManager.checkPointCounter = 0;
+        MyGameManager.isCheckPoint = false;
+        LeftRightAnimation.left = LeftRightAnimation.right = false;
+        Program.Start();
+    }
+
+    public void Dispose() => Console.SetOut(console);
+
+    protected string Printed => output.ToString();
+    protected static string Scene => SceneManager.GetActiveScene().name;
+
+    protected static void Do(params string[] commands)
+    {
+        foreach (var command in commands)
+            Program.Execute(command);
+    }
+
+    protected static GameObject Find(string name) => GameObject.Find(name);
+    protected static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
+    protected static string Text(string name) => Get<TextMeshProUGUI>(name).text;
+}
