@@ -4,9 +4,10 @@ public class DontDestroyOnLoadScritpt : MonoBehaviour
 {
 
     /// <summary>
-    /// Empty, so attaching this component changes nothing at runtime.
+    /// Keeps the object it sits on across scene loads.
     /// </summary>
     void Start()
     {
+        DontDestroyOnLoad(gameObject);
     }
 }

@@ -474,21 +474,18 @@ public class InAppPurchase : MonoBehaviour
 
     /// <summary>
     /// The first click on a stat's level buys it and a later click applies it; buying alone never
-    /// changes playerIap. Cash must be strictly greater than the price, so exactly 200 cash cannot
-    /// buy a 200 item.
+    /// changes playerIap. Cash equal to the price is enough, as for a bike.
     /// </summary>
     void ButtonHandler(int productPrice, int n)
     {
         // The key includes the current price, so each level of a stat is bought separately.
-        if (productPrice < totalScore &&
+        if (productPrice <= totalScore &&
             PlayerPrefs.GetInt(productPrice + "_" + n + "_" + PlayerIndex) != productPrice)
         {
             PlayerPrefs.SetInt(productPrice + "_" + n + "_" + PlayerIndex, productPrice);
             totalScore -= productPrice;
             DBManager.SetFunds("cash", totalScore);
             UpdateScore();
-            // This flag makes Start load the saved stats on later visits.
-            PlayerPrefs.SetInt("hasPurchasedOnce", 1);
         }
         else if (PlayerPrefs.GetInt(productPrice + "_" + n + "_" + PlayerIndex) == productPrice)
         {
@@ -508,7 +505,7 @@ public class InAppPurchase : MonoBehaviour
     /// </summary>
     void SaveValue(int n)
     {
-        if ((selecltionButton[n].transform.parent.name).Contains("SpeedPanel") &&
+        if ((selecltionButton[n].transform.parent.name).Equals("SpeedPanel") &&
             !selecltionButton[n].transform.parent.GetChild(0).gameObject.activeSelf)
         {
             playerIap.mPlayer[PlayerIndex].speed = Players[PlayerIndex].speed;
@@ -541,6 +538,8 @@ public class InAppPurchase : MonoBehaviour
     void SaveData()
     {
         SaveGame.Save<PlayerIAP>("PlayerStat", playerIap);
+        // This flag makes Start, and MyGameManager's, load the saved stats on later visits.
+        PlayerPrefs.SetInt("hasPurchasedOnce", 1);
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ public class MyGameManager : MonoBehaviour
     
     float time;
     /// <summary>
-    /// Static, so it outlives a scene reload unless something resets it; the score clamps it to the
+    /// Static, so it outlives a scene reload; Init sets it back. The score clamps it to the
     /// level's TotalCheckPoints.
     /// </summary>
     public static int checkPointCounter;
@@ -227,6 +227,8 @@ public class MyGameManager : MonoBehaviour
         PanelActivation(false,false,false,false,false,false,false,false,false,false,false,true,false);
         StartCoroutine(InstructionRunner());
         isCheckPoint = false;
+        flipCounter = 0;
+        checkPointCounter = 0;
     }
     
     public void PlayerStats(float speed, float groundWeightFactor, float inAirSpeedRotation,
@@ -252,8 +254,7 @@ public class MyGameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The last flag (SetLessStarPanel) is accepted but never applied, so LessSartPanel is not
-    /// toggled here.
+    /// Each flag shows or hides its panel or button; the last one is LessSartPanel.
     /// </summary>
     public void PanelActivation(bool SetLevelUpPanel, bool SetLevelFailPanel, bool SetLevelPausePanel, bool SetWinRatePanel
         , bool SetPurchasePanel, bool SetAdRemovePanel, bool SetRevivePanel, bool SetSettingPanel, bool SetPauseButton, bool SetStoreButton,
@@ -273,6 +274,7 @@ public class MyGameManager : MonoBehaviour
         PanelButtons[17].gameObject.SetActive(SetStoreButton);
         PanelButtons[18].gameObject.SetActive(SetSettingButton);
         InstructionPanel.SetActive(SetInstructionPanel);
+        LessSartPanel.SetActive(SetLessStarPanel);
     }
 
     /// <summary>
@@ -325,19 +327,18 @@ public class MyGameManager : MonoBehaviour
 
     void PostLevelUp()
     {
-        // Each LevelStatusCalculate call adds the level's score to the saved cash, so this method
-        // credits it several times.
-        LevelStatusCalculate();
-        if (LevelStatusCalculate() >= 80)
+        // LevelStatusCalculate credits the level's score to the saved cash, so it runs once.
+        float score = LevelStatusCalculate();
+        if (score >= 80)
         {
             status = LevelStatus.Best;
         }
-        if (LevelStatusCalculate() >= 60 && LevelStatusCalculate() < 80)
+        if (score >= 60 && score < 80)
         {
             status = LevelStatus.Better;
         }
         // An average from 40 up to 60 matches no branch and keeps the previous status.
-        if (LevelStatusCalculate() < 40)
+        if (score < 40)
         {
             status = LevelStatus.Good;
         }
@@ -558,7 +559,7 @@ public class MyGameManager : MonoBehaviour
 
     void Restart()
     {
-        // Reloads this scene; static counters are not reset by the reload.
+        // Reloads this scene; Init sets the static counters back.
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         if (!DBManager.isPurchased("no_ads"))
             AdsSequence.instance.ShowInterstitialAds(2);
