@@ -23,6 +23,12 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
         Console.SetOut(output);
+        Relaunch();
+    }
+
+    /// <summary>Ends the game, every object gone, and starts it again as the start does.</summary>
+    protected static void Relaunch()
+    {
         foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects())
             UnityEngine.Object.Destroy(root);
         Time.timeScale = 1f;
@@ -35,6 +41,8 @@ public abstract class GameTest : IDisposable
     public void Dispose() => Console.SetOut(console);
 
     protected string Printed => output.ToString();
+    protected int Interstitials => Printed.Split("Ad: interstitial").Length - 1;
+    protected static int Cash => SIS.DBManager.GetFunds("cash");
     protected static string Scene => SceneManager.GetActiveScene().name;
 
     protected static void Do(params string[] commands)
@@ -42,6 +50,9 @@ public abstract class GameTest : IDisposable
         foreach (var command in commands)
             Program.Execute(command);
     }
+
+    /// <summary>From the main menu through level 1 and the garage to the ride, its clock started.</summary>
+    protected static void Ride() => Do("click Play", "click 1", "click Play", "click OK");
 
     protected static GameObject Find(string name) => GameObject.Find(name);
     protected static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
