@@ -22,9 +22,8 @@ namespace UnityEngine
         /// <summary>Keeps the object outside every scene, as a prefab: it gets no messages.</summary>
         public static void KeepAsPrefab(GameObject go)
         {
-            Engine.Reparent(go.transform, null);
-            Engine.Roots.Remove(go);
             go.m_Prefab = true;
+            Engine.Reparent(go.transform, null);
         }
 
         /// <summary>Runs one frame of that many seconds; true when a scene was loaded at its end.</summary>
@@ -51,7 +50,7 @@ namespace UnityEngine
         static string s_PendingScene;
         static int s_Building, s_Frame;
         static readonly List<(Object obj, double at)> s_Destroys = new List<(Object, double)>();
-        static readonly List<Coroutine> s_Invokes = new List<Coroutine>();
+        static readonly List<(MonoBehaviour owner, string method, double at, int frame)> s_Invokes = new List<(MonoBehaviour, string, double, int)>();
         static readonly List<Coroutine> s_Routines = new List<Coroutine>();
         static readonly List<Action> s_NextFrame = new List<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
@@ -86,17 +85,17 @@ namespace UnityEngine
             }
             foreach (var mb in live.Where(mb => mb.m_Live && mb.m_Started))
                 Send(mb, "Update");
-            foreach (var invoke in s_Invokes.Where(Due).OrderBy(i => i.at).ToList())
+            foreach (var invoke in s_Invokes.Where(i => Due(i.at, i.frame)).OrderBy(i => i.at).ToList())
             {
                 s_Invokes.Remove(invoke);
                 if (!invoke.owner.m_Destroyed)
-                    Send(invoke.owner, invoke.routine.ToString());
+                    Send(invoke.owner, invoke.method);
             }
             foreach (var routine in s_Routines.ToList())
             {
                 if (routine.owner.m_Destroyed || !routine.owner.gameObject.activeInHierarchy)
                     s_Routines.Remove(routine);
-                else if (Due(routine))
+                else if (Due(routine.at, routine.frame))
                     Step(routine);
             }
             foreach (var mb in Live())
@@ -129,7 +128,8 @@ namespace UnityEngine
             return true;
         }
 
-        static bool Due(Coroutine c) => c.frame < s_Frame && c.at <= Now + Epsilon;
+        /// <summary>Due from the frame after the one that set it, once its scaled time has come.</summary>
+        static bool Due(double at, int frame) => frame < s_Frame && at <= Now + Epsilon;
 
         static List<MonoBehaviour> Live()
         {
@@ -198,7 +198,7 @@ namespace UnityEngine
             t.m_Parent = parent;
             if (parent != null)
                 parent.m_Children.Add(t);
-            else if (!t.gameObject.m_Prefab)
+            else if (!t.gameObject.m_Prefab && !t.gameObject.m_Destroyed)
                 Roots.Add(t.gameObject);
         }
 
@@ -244,18 +244,7 @@ namespace UnityEngine
             c.at = Now + (c.routine.Current is WaitForSeconds wait ? wait.m_Seconds : 0);
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time)
-            => s_Invokes.Add(new Coroutine { owner = owner, routine = new MethodName(method), at = Now + time, frame = s_Frame });
-
-        sealed class MethodName : IEnumerator
-        {
-            readonly string m_Name;
-            public MethodName(string name) => m_Name = name;
-            public object Current => null;
-            public bool MoveNext() => false;
-            public void Reset() { }
-            public override string ToString() => m_Name;
-        }
+        internal static void Invoke(MonoBehaviour owner, string method, float time) => s_Invokes.Add((owner, method, Now + time, s_Frame));
 
         internal static void Destroy(Object obj, float t)
         {
@@ -279,7 +268,6 @@ namespace UnityEngine
             go.m_Destroyed = true;
             Refresh(go);
             Reparent(go.transform, null);
-            Roots.Remove(go);
             void Mark(GameObject g)
             {
                 g.m_Destroyed = true;
