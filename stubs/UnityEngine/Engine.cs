@@ -98,9 +98,10 @@ namespace UnityEngine
                 else if (Due(routine.at, routine.frame))
                     Step(routine);
             }
-            foreach (var mb in Live())
+            var late = Live();
+            foreach (var mb in late)
                 Send(mb, "LateUpdate");
-            foreach (var mb in Live().Where(mb => mb.GetComponent<Animator>() is Animator a && a.enabled))
+            foreach (var mb in late.Where(mb => mb.GetComponent<Animator>() is Animator a && a.enabled))
                 Send(mb, "OnAnimatorIK", 0);
 
             foreach (var destroy in s_Destroys.Where(d => d.at <= Now + Epsilon).ToList())
