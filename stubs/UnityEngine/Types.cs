@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
@@ -22,7 +21,6 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     /// <summary>A rotation kept as its Euler angles, each in 0..360: nothing here composes rotations.</summary>
@@ -118,15 +116,14 @@ namespace UnityEngine
     {
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         readonly Dictionary<AvatarIKGoal, Vector3> m_IKPositions = new Dictionary<AvatarIKGoal, Vector3>();
-        readonly Dictionary<AvatarIKGoal, float> m_IKWeights = new Dictionary<AvatarIKGoal, float>();
 
         public void SetBool(string name, bool value) => m_Bools[name] = value;
         public bool GetBool(string name) => m_Bools.TryGetValue(name, out var value) && value;
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) => m_IKWeights[goal] = value;
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) => m_IKPositions[goal] = goalPosition;
         public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
-        public Vector3 GetIKPosition(AvatarIKGoal goal) => m_IKWeights.TryGetValue(goal, out var w) && w > 0f ? m_IKPositions[goal] : default;
+        public Vector3 GetIKPosition(AvatarIKGoal goal) => m_IKPositions.TryGetValue(goal, out var position) ? position : default;
     }
 
     public class Collider : Component { }
@@ -151,6 +148,8 @@ namespace UnityEngine
 
     public static class Application
     {
+        static string s_Created;
+
         /// <summary>UNITY_PERSISTENT_DATA_PATH points it elsewhere, for tests and tries.</summary>
         public static string persistentDataPath
         {
@@ -159,7 +158,11 @@ namespace UnityEngine
                 string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
                 if (string.IsNullOrEmpty(path))
                     path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "bike-stunt-pizza");
-                Directory.CreateDirectory(path);
+                if (path != s_Created)
+                {
+                    Directory.CreateDirectory(path);
+                    s_Created = path;
+                }
                 return path;
             }
         }
