@@ -665,6 +665,7 @@ public class MyGameManager : MonoBehaviour
 
     internal void LevelFailed()
     {
+        isTimeRunnig = false;
         PanelActivation(false, true, false, false, false, false, false, false,false,false,false,false,false);
     }
 }

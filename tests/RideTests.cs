@@ -34,7 +34,8 @@ public class RideTests : GameTest
         Assert.Null(Find("LevelFailed"));
 
         EngineHost.Frame(118f);
-        Assert.NotNull(Find("LevelFailed"));
+        Do("wait 3");
+        Assert.True(Find("LevelFailed") && Text("Time") == "00:00");
     }
 
     [Fact]
