@@ -5,6 +5,8 @@
 //   enter A B          A and B meet as triggers; then one frame
 //   hit A B            A and B collide; then one frame
 //   turn NAME DEGREES  turns the object about its z axis, at most 30 degrees a frame
+//   lean AMOUNT        holds the Horizontal axis at AMOUNT (-1 left to 1 right, 0 lets go) until
+//                      the next lean; then one frame
 //   look               the active scene, then each active object with the text it shows
 //   quit
 // Names with spaces go in double quotes.
@@ -71,6 +73,10 @@ public static class Program
                     break;
                 case "turn":
                     Turn(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                    break;
+                case "lean":
+                    EngineHost.SetAxis("Horizontal", float.Parse(words[1], CultureInfo.InvariantCulture));
+                    Step();
                     break;
                 case "look":
                     Look();

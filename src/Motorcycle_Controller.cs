@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The player's bike. The riding physics that reads these values is the engine's; this script
-/// tells MyGameManager what happens on the ride: the finish, a fall to the ground and each flip.
+/// tells MyGameManager what happens on the ride: the finish, a fall to the ground and each flip,
+/// and LeftRightAnimation which way the player leans.
 /// </summary>
 public class Motorcycle_Controller : MonoBehaviour
 {
@@ -26,6 +27,11 @@ public class Motorcycle_Controller : MonoBehaviour
 
     void Update()
     {
+        // The player's lean turns the rider: left below 0, right above 0.
+        float lean = Input.GetAxis("Horizontal");
+        LeftRightAnimation.left = lean < 0f;
+        LeftRightAnimation.right = lean > 0f;
+
         // Each whole turn about the z axis, either way, is one flip.
         float angle = transform.eulerAngles.z;
         turned += Mathf.DeltaAngle(lastAngle, angle);

@@ -56,13 +56,12 @@ public class ComponentTests : GameTest
         Ride();
         var rider = Get<Animator>("Rider");
         Assert.True(rider.GetBool("ideal"));
-        LeftRightAnimation.left = true;
-        Do("wait 0.05");
+        Do("lean -1", "wait 0.05");
         Assert.True(rider.GetBool("leftturn") && !rider.GetBool("ideal"));
-        LeftRightAnimation.left = false;
-        LeftRightAnimation.right = true;
-        Do("wait 0.05");
+        Do("lean 1");
         Assert.True(rider.GetBool("rightturn") && !rider.GetBool("leftturn"));
+        Do("lean 0");
+        Assert.True(rider.GetBool("ideal") && !rider.GetBool("rightturn"));
 
         Assert.Equal(Find("LeftGrip").transform.position, rider.GetIKPosition(AvatarIKGoal.LeftHand));
         Assert.Equal(Find("RightPeg").transform.position, rider.GetIKPosition(AvatarIKGoal.RightFoot));

@@ -34,7 +34,7 @@ public abstract class GameTest : IDisposable
         Time.timeScale = 1f;
         MyGameManager.flipCounter = MyGameManager.checkPointCounter = 0;
         MyGameManager.isCheckPoint = false;
-        LeftRightAnimation.left = LeftRightAnimation.right = false;
+        EngineHost.SetAxis("Horizontal", 0f);
         Program.Start();
     }
 

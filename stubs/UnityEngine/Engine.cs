@@ -30,6 +30,9 @@ namespace UnityEngine
         public static bool Frame(float seconds) => Engine.Frame(seconds);
 
         public static bool QuitRequested => Engine.Quit;
+
+        /// <summary>Holds the input axis at that value, as a player's stick or tilt would, until it is set again.</summary>
+        public static void SetAxis(string axisName, float value) => Input.Axes[axisName] = value;
     }
 
     public sealed class Coroutine

@@ -58,6 +58,14 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
     }
 
+    public static class Input
+    {
+        internal static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
+
+        /// <summary>The value the host holds the axis at, 0 when it holds none.</summary>
+        public static float GetAxis(string axisName) => Axes.TryGetValue(axisName, out float value) ? value : 0f;
+    }
+
     public class WaitForSeconds
     {
         internal readonly float m_Seconds;
