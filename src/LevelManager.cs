@@ -89,6 +89,10 @@ public class LevelManger : MonoBehaviour
     {
         if (ins != null)
         {
+            // The kept instance reads the saved progress again and recounts its stars from this
+            // load's buttons, so currentLevel and p follow the levels finished since.
+            ins.p = 0;
+            ins.InitializVariables();
             Destroy(gameObject);
         }
         else
@@ -168,10 +172,12 @@ public class LevelManger : MonoBehaviour
         }
         else
         {
-            // Array lengths are whatever was saved, which can differ from TotalLevels.
+            // A save from before TotalLevels grew is lengthened to it; the new levels start locked.
             Stars = data.getStars();
             highScore = data.getHighScore();
             Levels = data.getLevels();
+            Array.Resize(ref Stars, Math.Max(Stars.Length, TotalLevels));
+            Array.Resize(ref Levels, Math.Max(Levels.Length, TotalLevels));
             IsGameStartedFirstTime = data.getIsGameStartedFirstTime();
 
         }
