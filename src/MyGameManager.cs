@@ -197,9 +197,8 @@ public class MyGameManager : MonoBehaviour
                 MostPreLevelFailed();
             }
         }
-        // Checked every frame even while the clock is stopped, so once time reaches zero the fail
-        // panel is shown again every frame.
-        if (time <= 0)
+        // Checked only while the clock runs, so the fail panel shows once when time reaches zero.
+        if (isTimeRunnig && time <= 0)
         {
             
             LevelFailed();
@@ -237,6 +236,7 @@ public class MyGameManager : MonoBehaviour
         Player[PlayerId].GetComponent<Motorcycle_Controller>().speed = speed;
         Player[PlayerId].GetComponent<Motorcycle_Controller>().groundedWeightFactor = groundWeightFactor;
         Player[PlayerId].GetComponent<Motorcycle_Controller>().inAirRotationSpeed = inAirSpeedRotation;
+        Player[PlayerId].GetComponent<Motorcycle_Controller>().wheelieStrength = WheelieStrength;
         Player[PlayerId].GetComponent<Motorcycle_Controller>().leanSpeed = leanSpeed;
     }
 
@@ -472,10 +472,9 @@ public class MyGameManager : MonoBehaviour
 
     void WatchVideoToRevive()
     {
-        // The returned flag is kept in reward; the completed-ad handlers also set or read it
-        // before reviving.
-        reward = AdsSequence.instance.ShowRewardedAds(3);
-        if (reward)
+        // Only a finished rewarded ad sets reward; the completed-ad handlers read it before
+        // reviving.
+        if (AdsSequence.instance.ShowRewardedAds(3))
         {
             AdsSequence.instance.ShowInterstitialAds(3);
         }

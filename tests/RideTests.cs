@@ -36,6 +36,9 @@ public class RideTests : GameTest
         EngineHost.Frame(118f);
         Do("wait 3");
         Assert.True(Find("LevelFailed") && Text("Time") == "00:00");
+        // Once failed, the panel is not forced back over the next one.
+        Do("enter Bike1 Ground");
+        Assert.True(Find("Settings") && !Find("LevelFailed"));
     }
 
     [Fact]
