@@ -661,8 +661,7 @@ public class InAppPurchase : MonoBehaviour
     {
         PlaySound();
         // The bonus is paid from the ad completion handlers, not from this return value.
-        reward = AdsSequence.instance.ShowRewardedAds(3);// reward ad when we watch online video
-        if (reward)
+        if (AdsSequence.instance.ShowRewardedAds(3))// reward ad when we watch online video
         {
             AdsSequence.instance.ShowInterstitialAds(3);
         }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class StuntsActivation : MonoBehaviour
 {
-    Collision col;
+    GameObject col;
     public GameObject previous, next;
 
     bool uplift;
@@ -31,7 +31,7 @@ public class StuntsActivation : MonoBehaviour
         if (other.gameObject.name.Contains("Wind"))
         {
             Debug.Log("Wind");
-            col = other;
+            col = other.gameObject;
             // Once set, uplift is never cleared, so the wind object keeps rising every frame.
             uplift = true;
         }
@@ -46,7 +46,7 @@ public class StuntsActivation : MonoBehaviour
         if (uplift)
         {
             // Fixed step per frame, so rise speed depends on frame rate: 5.4 units/s at 60 fps.
-            col.gameObject.transform.position += new Vector3(0, 0.09f, 0);
+            col.transform.position += new Vector3(0, 0.09f, 0);
         }
     }
     private void OnTriggerEnter(Collider other)
