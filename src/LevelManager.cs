@@ -117,7 +117,7 @@ public class LevelManger : MonoBehaviour
             mIcon = Instantiate(IconPrefab);
             mIcon.transform.SetParent(parentSecond);
             mIcon.transform.localScale = new Vector3(0.7f, 1f, 1f);
-            mIcon.name = string.Empty + i;
+            mIcon.name = i.ToString();
         }
     }
 
@@ -128,7 +128,7 @@ public class LevelManger : MonoBehaviour
             GameObject instance = Instantiate(IconPrefab);
             instance.transform.SetParent(parentFirst);
             instance.transform.localScale = new Vector3(0.7f, 1f, 1f);
-            instance.name = string.Empty + i;
+            instance.name = i.ToString();
         }
     }
 
@@ -188,8 +188,7 @@ public class LevelManger : MonoBehaviour
         {
             if (Levels[i] == true)
             {
-                currentLevel = i;
-                currentLevel++;
+                currentLevel = i + 1;
             }
         }
 
@@ -297,8 +296,7 @@ public class LevelManger : MonoBehaviour
         {
             if (Levels[i] == true)
             {
-                currentLevel = i;
-                currentLevel++;
+                currentLevel = i + 1;
             }
         }
 

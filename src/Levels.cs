@@ -36,7 +36,7 @@ public class Levels : MonoBehaviour
 
     public void InitializeIcons()
     {
-        LevelNo.text = string.Empty + gameObject.name;
+        LevelNo.text = gameObject.name;
         int index = int.Parse(gameObject.name);
 
         btn.image.sprite = LevelManger.ins.icon[index - 1];
@@ -81,12 +81,12 @@ public class Levels : MonoBehaviour
         PlayerPrefs.SetInt("Complete", index);
 
         LevelManger.ins.LoadingPanel.SetActive(true);
-        SceneManager.LoadScene(LevelManger.ins.SceneName[int.Parse(gameObject.name) - 1]);
+        SceneManager.LoadScene(LevelManger.ins.SceneName[index - 1]);
     }
 
     public void InitializeLevel()
     {
-        LevelNo.text = string.Empty + gameObject.name;
+        LevelNo.text = gameObject.name;
         int index = int.Parse(gameObject.name);
 
         int StarsToShow = LevelManger.ins.Stars[index - 1];
@@ -123,7 +123,7 @@ public class Levels : MonoBehaviour
 
         int levelimageindex;
         // The parent's name must be a number from 1 to selectableImages.Length.
-        int.TryParse(LevelImage.transform.parent.name.ToString(), out levelimageindex);
+        int.TryParse(LevelImage.transform.parent.name, out levelimageindex);
         LevelImage.sprite = selectableImages[levelimageindex - 1].sprite;
 
     }
