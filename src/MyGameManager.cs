@@ -141,10 +141,9 @@ public class MyGameManager : MonoBehaviour
         }
     }
 
-    public void ITS_Activation(bool n)
+    public void ITS_Activation(bool active)
     {
-        var vs = GameObject.Find("TrafficCarsContainer");
-        vs.SetActive(n);
+        GameObject.Find("TrafficCarsContainer").SetActive(active);
     }
     public void SetTutorial(int i)
     {
@@ -299,13 +298,13 @@ public class MyGameManager : MonoBehaviour
         {
             Player[PlayerId].SetActive(false);
             // Child 5 of the bike is taken as the spot where the pizza scene is placed.
-            PizzaStory.transform.position = Player[PlayerId].transform.GetChild(5).transform.position;
+            PizzaStory.transform.position = Player[PlayerId].transform.GetChild(5).position;
         }
         else
         {
             var player = GameObject.FindGameObjectWithTag("Player");
             player.SetActive(false);
-            PizzaStory.transform.position = player.transform.GetChild(5).transform.position;
+            PizzaStory.transform.position = player.transform.GetChild(5).position;
         }
         
         // The camera follows the pizza during the cut-scene because the bike has been deactivated.
@@ -385,48 +384,48 @@ public class MyGameManager : MonoBehaviour
     /// Index is the button's position in PanelButtons; several indices share an action such as
     /// Restart or Menu.
     /// </summary>
-    void AllButtonClickHandler(int a)
+    void AllButtonClickHandler(int index)
     {
-        if (a == 0)
+        if (index == 0)
             RateUs();
-        if (a == 10)
+        if (index == 10)
             UnlockAllPlayersNow();
 
-        if (a == 1)
+        if (index == 1)
             Next();
-        if (a == 11)
+        if (index == 11)
             UnlockAllPlayersLater();
-        if (a == 2)
+        if (index == 2)
             RateUs();
-        if (a == 12)
+        if (index == 12)
             RemoveAdsNow();
-        if (a == 3)
+        if (index == 3)
             Restart();
-        if (a == 13)
+        if (index == 13)
             RemoveAdsLater();
-        if (a == 4)
+        if (index == 4)
             Menu();
-        if (a == 14)
+        if (index == 14)
             WatchVideoToRevive();
-        if (a == 5)
+        if (index == 5)
             Menu();
-        if (a == 15)
+        if (index == 15)
             SettingCanel();
-        if (a == 6)
+        if (index == 6)
             Restart();
-        if (a == 16)
+        if (index == 16)
             LevelPause();
-        if (a == 7)
+        if (index == 7)
             Resume();
-        if (a == 17)
+        if (index == 17)
             Store();
-        if (a == 8)
+        if (index == 8)
             WinRateNow();
-        if (a == 18)
+        if (index == 18)
             Setting();
-        if (a == 9)
+        if (index == 9)
             WinRateLater();
-        if (a == 19)
+        if (index == 19)
             OK();
 
     }
